@@ -1,0 +1,64 @@
+using Keysight.Ccl.Api.UI;
+using Keysight.Ccl.Api.UI.Scpi;
+using Keysight.Ccl.Api.UI.UIAdapters;
+using Agilent.SA.Measurements.ADemod;
+using Agilent.SA.Utils;
+
+namespace Agilent.SA.ADemod
+{
+    /// <summary>
+    /// Registers the remote command that loads an ADemod limit line from a file.
+    /// </summary>
+    public class ExportImportLimit
+    {
+        ADemodApp m_ADemodApp;
+
+        public ExportImportLimit(ADemodApp ademodApp)
+        {
+            m_ADemodApp = ademodApp;
+    
+        }
+
+        private ScpiCommand CreateMmemLoadLimitCommand()
+        {
+
+            // Limit One and an empty file name are defaults that the command's arguments replace.
+            EnumDataElement limitSel = new EnumDataElement(WhichLimit.One);
+            EnumParameter limitSelParam = new EnumParameter(limitSel);
+
+            StringDataElement file = new StringDataElement(string.Empty);
+            StringParameter fileParam = new StringParameter(file);
+
+            // The settings order must match DoImportLimitDelegate: the limit first, then the file
+            // name.
+            CommandUIAction uiAction =
+                new CommandUIAction(new DoImportLimitDelegate(m_ADemodApp.ImportLimit)
+                , null
+                , new IScpiSetting[] { limitSel, file });
+
+            ScpiCommand cmd = new ScpiCommand(
+                new ScpiParameter[] { limitSelParam, fileParam }
+                , uiAction);
+
+            return cmd;
+        }
+
+        public void AddScpi(ScpiTree tree)
+        {
+            if (tree != null && LicenseUtil.IsDiskAccessAllowed)
+            {
+                ScpiCommand storeTrace = CreateMmemLoadLimitCommand();
+                ScpiNode traceNode = new ScpiNode("LIMit", storeTrace);
+                // If MMEMory:LOAD is absent the command is not registered at all; unlike the trace
+                // command, no node is created.
+                ScpiNode traceNode2 = tree.FindNode("MMEMory:LOAD");
+                if (traceNode2 != null)
+                {
+                    traceNode2.AddChild(traceNode);
+                }
+            }
+        }
+
+        private delegate void DoImportLimitDelegate(WhichLimit limit, string fileName);
+    }
+}
