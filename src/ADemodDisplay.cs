@@ -60,7 +60,7 @@ namespace Agilent.SA.ADemod
             // stop the panels from being registered.
             ADemodMeasurement meas = imeas as ADemodMeasurement;
 
-            SoftPanel sp = new ExportTracePanel();
+            SoftPanel sp = new ADemodExportTracePanel(DataDictionary);
             this.PanelBase.AppPanelProvider.Add(sp);
 
             // The cast to ISaveRecallUI throws if the service object does not implement it, and a

@@ -195,7 +195,7 @@ namespace Agilent.SA.ADemod
         /// <summary>
         /// Maps the selected export trace to the Citi container index. Index 1 is the default for
         /// any value not listed, which GetSelectedTraceName shows as RF Spectrum. For example,
-        /// DemodAvg gives 3 and StereoLeft gives 12.
+        /// DemodAvg gives 3 and Stereo_Demod gives 12.
         /// </summary>
         private int GetIndexOfTrace()
         {
@@ -223,10 +223,10 @@ namespace Agilent.SA.ADemod
                     case (MarkerTrace.DemodMin):
                         nIndex = 5;
                         break;
-                    case (MarkerTrace.AF):
+                    case (MarkerTrace.AFSpectrum):
                         nIndex = 6;
                         break;
-                    case (MarkerTrace.Envelope):
+                    case (MarkerTrace.RfEnvelope):
                         nIndex = 7;
                         break;
                     case (MarkerTrace.DemodRaw):
@@ -245,79 +245,79 @@ namespace Agilent.SA.ADemod
 
                 switch ((MarkerTrace_Stereo)expTraceType.Value)
                 {
-                    case (MarkerTrace_Stereo.MultiPlex):
+                    case (MarkerTrace_Stereo.Demod):
                         nIndex = 2;
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexAvg):
+                    case (MarkerTrace_Stereo.DemodAvg):
                         nIndex = 3;
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexMax):
+                    case (MarkerTrace_Stereo.DemodMax):
                         nIndex = 4;
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexMin):
+                    case (MarkerTrace_Stereo.DemodMin):
                         nIndex = 5;
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexSpectrum):
+                    case (MarkerTrace_Stereo.SpecAnSpectrum):
                         nIndex = 6;
                         break;
-                    case (MarkerTrace_Stereo.Mono):
+                    case (MarkerTrace_Stereo.Mono_Demod):
                         nIndex = 7;
                         break;
-                    case (MarkerTrace_Stereo.MonoAvg):
+                    case (MarkerTrace_Stereo.Mono_Demod_Avg):
                         nIndex = 8;
                         break;
-                    case (MarkerTrace_Stereo.MonoMax):
+                    case (MarkerTrace_Stereo.Mono_Demod_Max):
                         nIndex = 9;
                         break;
-                    case (MarkerTrace_Stereo.MonoMin):
+                    case (MarkerTrace_Stereo.Mono_Demod_Min):
                         nIndex = 10;
                         break;
-                    case (MarkerTrace_Stereo.MonoSpectrum):
+                    case (MarkerTrace_Stereo.Mono_SA):
                         nIndex = 11;
                         break;
-                    case (MarkerTrace_Stereo.StereoLeft):
+                    case (MarkerTrace_Stereo.Stereo_Demod):
                         nIndex = 12;
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftAvg):
+                    case (MarkerTrace_Stereo.Stereo_Demod_Avg):
                         nIndex = 13;
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftMax):
+                    case (MarkerTrace_Stereo.Stereo_Demod_Max):
                         nIndex = 14;
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftMin):
+                    case (MarkerTrace_Stereo.Stereo_Demod_Min):
                         nIndex = 15;
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftSpectrum):
+                    case (MarkerTrace_Stereo.Stereo_SA):
                         nIndex = 16;
                         break;
-                    case (MarkerTrace_Stereo.StereoRight):
+                    case (MarkerTrace_Stereo.Left_Demod):
                         nIndex = 17;
                         break;
-                    case (MarkerTrace_Stereo.StereoRightAvg):
+                    case (MarkerTrace_Stereo.Left_Demod_Avg):
                         nIndex = 18;
                         break;
-                    case (MarkerTrace_Stereo.StereoRightMax):
+                    case (MarkerTrace_Stereo.Left_Demod_Max):
                         nIndex = 19;
                         break;
-                    case (MarkerTrace_Stereo.StereoRightMin):
+                    case (MarkerTrace_Stereo.Left_Demod_Min):
                         nIndex = 20;
                         break;
-                    case (MarkerTrace_Stereo.StereoRightSpectrum):
+                    case (MarkerTrace_Stereo.Left_SA):
                         nIndex = 21;
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilot):
+                    case (MarkerTrace_Stereo.Right_Demod):
                         nIndex = 22;
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotAvg):
+                    case (MarkerTrace_Stereo.Right_Demod_Avg):
                         nIndex = 23;
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotMax):
+                    case (MarkerTrace_Stereo.Right_Demod_Max):
                         nIndex = 24;
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotMin):
+                    case (MarkerTrace_Stereo.Right_Demod_Min):
                         nIndex = 25;
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotSpectrum):
+                    case (MarkerTrace_Stereo.Right_SA):
                         nIndex = 26;
                         break;
                     default:
@@ -377,10 +377,10 @@ namespace Agilent.SA.ADemod
                     case (MarkerTrace.DemodMin):
                         sTemp = "Demod Min";
                         break;
-                    case (MarkerTrace.AF):
+                    case (MarkerTrace.AFSpectrum):
                         sTemp = "AF Spectrum";
                         break;
-                    case (MarkerTrace.Envelope):
+                    case (MarkerTrace.RfEnvelope):
                         sTemp = "RF Envelope";
                         break;
                     case (MarkerTrace.DemodRaw):
@@ -399,81 +399,81 @@ namespace Agilent.SA.ADemod
 
                 switch ((MarkerTrace_Stereo)expTraceType.Value)
                 {
-                    case (MarkerTrace_Stereo.MultiPlex):
+                    case (MarkerTrace_Stereo.Demod):
                         sTemp = "MPX Demod";
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexAvg):
+                    case (MarkerTrace_Stereo.DemodAvg):
                         sTemp = "MPX Demod Avg";
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexMax):
+                    case (MarkerTrace_Stereo.DemodMax):
                         sTemp = "MPX Demod Max";
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexMin):
+                    case (MarkerTrace_Stereo.DemodMin):
                         sTemp = "MPX Demod Min";
                         break;
-                    case (MarkerTrace_Stereo.MultiPlexSpectrum):
+                    case (MarkerTrace_Stereo.SpecAnSpectrum):
                         sTemp = "MPX Spectrum";
                         break;
-                    case (MarkerTrace_Stereo.Mono):
+                    case (MarkerTrace_Stereo.Mono_Demod):
                         sTemp = "Mono Demod";
                         break;
-                    case (MarkerTrace_Stereo.MonoAvg):
+                    case (MarkerTrace_Stereo.Mono_Demod_Avg):
                         sTemp = "Mono Demod Avg";
                         break;
-                    case (MarkerTrace_Stereo.MonoMax):
+                    case (MarkerTrace_Stereo.Mono_Demod_Max):
                         sTemp = "Mono Demod Max";
                         break;
-                    case (MarkerTrace_Stereo.MonoMin):
+                    case (MarkerTrace_Stereo.Mono_Demod_Min):
                         sTemp = "Mono Demod Min";
                         break;
-                    case (MarkerTrace_Stereo.MonoSpectrum):
+                    case (MarkerTrace_Stereo.Mono_SA):
                         sTemp = "Mono Spectrum";
                         break;
-                    case (MarkerTrace_Stereo.StereoLeft):
+                    case (MarkerTrace_Stereo.Stereo_Demod):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftAvg):
+                    case (MarkerTrace_Stereo.Stereo_Demod_Avg):
                         sTemp = "Stereo Demod Avg";
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftMax):
+                    case (MarkerTrace_Stereo.Stereo_Demod_Max):
                         sTemp = "Stereo Demod Max";
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftMin):
+                    case (MarkerTrace_Stereo.Stereo_Demod_Min):
                         sTemp = "Stereo Demod Min";
                         break;
-                    case (MarkerTrace_Stereo.StereoLeftSpectrum):
+                    case (MarkerTrace_Stereo.Stereo_SA):
                         sTemp = "Stereo Spectrum";
                         break;
                     // All the StereoRight and AverageSterePilot entries show the same label,
                     // although each one exports a different container index.
-                    case (MarkerTrace_Stereo.StereoRight):
+                    case (MarkerTrace_Stereo.Left_Demod):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.StereoRightAvg):
+                    case (MarkerTrace_Stereo.Left_Demod_Avg):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.StereoRightMax):
+                    case (MarkerTrace_Stereo.Left_Demod_Max):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.StereoRightMin):
+                    case (MarkerTrace_Stereo.Left_Demod_Min):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.StereoRightSpectrum):
+                    case (MarkerTrace_Stereo.Left_SA):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilot):
+                    case (MarkerTrace_Stereo.Right_Demod):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotAvg):
+                    case (MarkerTrace_Stereo.Right_Demod_Avg):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotMax):
+                    case (MarkerTrace_Stereo.Right_Demod_Max):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotMin):
+                    case (MarkerTrace_Stereo.Right_Demod_Min):
                         sTemp = "Stereo Demod";
                         break;
-                    case (MarkerTrace_Stereo.AverageSterePilotSpectrum):
+                    case (MarkerTrace_Stereo.Right_SA):
                         sTemp = "Stereo Demod";
                         break;
                     default:

@@ -297,29 +297,29 @@ namespace Agilent.SA.ADemod
             switch (SelectedButtonId)
             {
                 case 2:
-                    m_traceType.Value = MarkerTrace.kDemod;
+                    m_traceType.Value = MarkerTrace.Demod;
                     break;
                 case 3:
-                    m_traceType.Value = MarkerTrace.kDemodAvg;
+                    m_traceType.Value = MarkerTrace.DemodAvg;
                     break;
                 case 4:
-                    m_traceType.Value = MarkerTrace.kDemodMax;
+                    m_traceType.Value = MarkerTrace.DemodMax;
                     break;
                 case 5:
-                    m_traceType.Value = MarkerTrace.kDemodMin;
+                    m_traceType.Value = MarkerTrace.DemodMin;
                     break;
                 case 6:
-                    m_traceType.Value = MarkerTrace.kAfSpectrum;
+                    m_traceType.Value = MarkerTrace.AFSpectrum;
                     break;
                 case 7:
-                    m_traceType.Value = MarkerTrace.kWave;
+                    m_traceType.Value = MarkerTrace.RfEnvelope;
                     break;
                 case 8:
-                    m_traceType.Value = MarkerTrace.kWaveAvg;
+                    m_traceType.Value = MarkerTrace.DemodRaw;
                     break;
                 case 1:
                 default:
-                    m_traceType.Value = MarkerTrace.kRfSpectrum;
+                    m_traceType.Value = MarkerTrace.RfSpectrum;
                     break;
 
             }

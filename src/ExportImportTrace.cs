@@ -24,7 +24,7 @@ namespace Agilent.SA.ADemod
 
             // Trace One and an empty file name are the defaults until the command's arguments
             // overwrite these elements.
-            EnumDataElement traceSel = new EnumDataElement(WhichTrace.One);
+            EnumDataElement traceSel = new EnumDataElement(WhichTrace.Trace1);
             EnumParameter traceSelParam = new EnumParameter(traceSel);
 
             StringDataElement file = new StringDataElement(string.Empty);
