@@ -297,6 +297,8 @@ namespace Agilent.Scpi.SCPIEngine
 
         public ScpiEngine(ScpiTree tree) { m_tree = tree; }
 
+        public ScpiTree Tree { get { return m_tree; } }
+
         public void Execute(string line)
         {
             line = line.Trim();

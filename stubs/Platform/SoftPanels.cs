@@ -440,7 +440,7 @@ namespace Agilent.SA.AppCommon
         /// <summary>Empties the column and forgets the way back.</summary>
         internal void Reset()
         {
-            Leave();
+            LeaveCurrent();
             m_history.Clear();
             m_current = null;
             Controls.Clear();
@@ -451,7 +451,7 @@ namespace Agilent.SA.AppCommon
             if (m_current != null)
             {
                 m_history.Push((object)m_currentActivation ?? m_current);
-                Leave();
+                LeaveCurrent();
             }
             Enter(context, activation, false);
         }
@@ -468,7 +468,7 @@ namespace Agilent.SA.AppCommon
                 Activate(info, fanout);
                 return;
             }
-            Leave();
+            LeaveCurrent();
             m_current = null;
             Controls.Clear();
             if (m_history.Count == 0) return;
@@ -529,7 +529,7 @@ namespace Agilent.SA.AppCommon
             panel.Invalidate(true);
         }
 
-        private void Leave()
+        private void LeaveCurrent()
         {
             SoftPanelInfo info = m_current as SoftPanelInfo;
             if (info == null) return;
