@@ -14,6 +14,9 @@ namespace ADemod.Tests
     /// <summary>The program as AdemodMain starts it: its form shown, SCPI lines run, keys pressed.</summary>
     internal sealed class RunningProgram : IDisposable
     {
+        /// <summary>The save/recall folders under the user's Documents.</summary>
+        public static readonly string Data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ADEMOD", "data");
+
         private readonly StringWriter m_output = new StringWriter();
         private readonly TextWriter m_console = Console.Out;
 
@@ -46,7 +49,7 @@ namespace ADemod.Tests
             Pump();
         }
 
-        /// <summary>Presses the key of the shown panel whose first label line is the label.</summary>
+        /// <summary>Presses the key of the shown panel whose text, or else whose first line, is the label.</summary>
         public void Press(string label)
         {
             Key(label).PerformClick();
@@ -55,7 +58,7 @@ namespace ADemod.Tests
 
         public SoftKeyBase Key(string label)
         {
-            return Keys().First(k => k.Text.Split('\n')[0] == label);
+            return Keys().FirstOrDefault(k => k.Text == label) ?? Keys().First(k => k.Text.Split('\n')[0] == label);
         }
 
         public SoftKeyBase[] Keys()

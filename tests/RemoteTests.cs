@@ -9,8 +9,6 @@ namespace ADemod.Tests
 {
     public class RemoteTests
     {
-        private static readonly string Data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ADEMOD", "data");
-
         private static string[] Lines(string output) { return output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries); }
 
         [Fact]
@@ -47,7 +45,7 @@ namespace ADemod.Tests
         {
             using (RunningProgram program = new RunningProgram("FM"))
             {
-                string file = Path.Combine(Data, "trace", "demod.csv");
+                string file = Path.Combine(RunningProgram.Data, "trace", "demod.csv");
                 File.Delete(file);
                 Assert.Equal("Saved " + file, program.Scpi(":MMEMory:STORe:TRACe:DATA TRACE3,\"demod.csv\"").Trim());
                 Assert.Equal(new[] { "Trace,3" }, File.ReadAllLines(file));
@@ -86,8 +84,8 @@ namespace ADemod.Tests
         [Fact]
         public void ImportLimitReadsTheLimitsFolderInFmAndConflictsElsewhere()
         {
-            Directory.CreateDirectory(Path.Combine(Data, "limits"));
-            File.WriteAllLines(Path.Combine(Data, "limits", "fmlimit.csv"), new[] { "1e3,1", "2e3,2", "3e3,3" });
+            Directory.CreateDirectory(Path.Combine(RunningProgram.Data, "limits"));
+            File.WriteAllLines(Path.Combine(RunningProgram.Data, "limits", "fmlimit.csv"), new[] { "1e3,1", "2e3,2", "3e3,3" });
             using (RunningProgram program = new RunningProgram("FM"))
             {
                 program.App.ImportLimit(WhichLimit.Three, "fmlimit.csv");

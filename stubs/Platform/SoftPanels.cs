@@ -568,7 +568,7 @@ namespace Agilent.SA.AppCommon
             {
                 SoftKeyBase button = AddButton(key.Position);
                 bool selected = m_info.OneOfNInfoListCollection.Any(list => list.IsSelected(key));
-                button.KeyState = selected ? SoftKeyStates.Highlighted : key is IOneOfNFanoutSoftKeyInfo ? SoftKeyStates.Normal : key.KeyState;
+                button.KeyState = selected ? SoftKeyStates.Highlighted : key.FanoutPage > 0 ? SoftKeyStates.Normal : key.KeyState;
                 button.Tag = key;
                 button.Click += (sender, e) => m_container.Press(m_info, key);
                 key.SoftKey = button;
