@@ -444,7 +444,7 @@ namespace Agilent.SA.ADemod
                     case (MarkerTrace_Stereo.Stereo_SA):
                         sTemp = "Stereo Spectrum";
                         break;
-                    // All the StereoRight and AverageSterePilot entries show the same label,
+                    // All the Left_* and Right_* entries show the same label,
                     // although each one exports a different container index.
                     case (MarkerTrace_Stereo.Left_Demod):
                         sTemp = "Stereo Demod";

@@ -34,20 +34,14 @@ namespace Agilent.SA.Measurements.ADemod
     {
         public ADemodMeasurement(DemodType type, string name, IApplication application, MeasConfig config)
         {
-            DemodType = type;
             Name = name;
         }
 
-        public DemodType DemodType { get; }
         public string Name { get; }
         public string ScpiName { get { return Name; } }
-        public string Version { get; private set; }
 
-        /// <summary>Ties the measurement to its measurement science, loaded from the given assembly.</summary>
-        public void ConstructRelationWithMac(string version, Assembly science)
-        {
-            Version = version;
-        }
+        /// <summary>Ties the measurement to its measurement science; the stand-in has none to tie.</summary>
+        public void ConstructRelationWithMac(string version, Assembly science) { }
 
         public void RunAutoScale()
         {
@@ -58,9 +52,8 @@ namespace Agilent.SA.Measurements.ADemod
     /// <summary>The licences the measurement checks, asked of the platform's licence handler.</summary>
     public class LicenseUtils
     {
-        public LicenseUtils(bool controlRestricted) { ControlRestricted = controlRestricted; }
-
-        public static bool ControlRestricted { get; private set; }
+        /// <summary>Told whether the control-restriction licence is held; the stand-in restricts no control.</summary>
+        public LicenseUtils(bool controlRestricted) { }
 
         public static bool IsOptionAFPLicensed
         {

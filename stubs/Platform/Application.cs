@@ -126,14 +126,9 @@ namespace Agilent.SA.Application
     {
         public SharingInfo(string scpiCommand) : this(scpiCommand, null) { }
 
-        public SharingInfo(string scpiCommand, object option)
-        {
-            ScpiCommand = scpiCommand;
-            Option = option;
-        }
+        public SharingInfo(string scpiCommand, object option) { ScpiCommand = scpiCommand; }
 
         public string ScpiCommand { get; }
-        public object Option { get; }
     }
 
     public class SharingTable
@@ -270,9 +265,7 @@ namespace Agilent.Sa.System
     {
         internal readonly List<KeyValuePair<IParameter, string>> ScpiCommands = new List<KeyValuePair<IParameter, string>>();
 
-        protected StateFactoryBase(string name) { Name = name; }
-
-        public string Name { get; }
+        protected StateFactoryBase(string name) { }
 
         protected void SetScpiCommand(IParameter parameter, string header)
         {

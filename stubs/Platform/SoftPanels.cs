@@ -453,7 +453,7 @@ namespace Agilent.SA.AppCommon
                 m_history.Push((object)m_currentActivation ?? m_current);
                 LeaveCurrent();
             }
-            Enter(context, activation, false);
+            EnterContext(context, activation, false);
         }
 
         /// <summary>Back to the page a fan-out key was pressed on, else to the previous panel.</summary>
@@ -474,7 +474,7 @@ namespace Agilent.SA.AppCommon
             if (m_history.Count == 0) return;
             object previous = m_history.Pop();
             if (previous is SoftPanelActivationInfo activation) SetContext(activation);
-            else Enter(previous, null, true);
+            else EnterContext(previous, null, true);
         }
 
         internal void Press(SoftPanelInfo info, ISoftKeyInfo key)
@@ -508,7 +508,7 @@ namespace Agilent.SA.AppCommon
             Activate(info, null);
         }
 
-        private void Enter(object context, SoftPanelActivationInfo activation, bool previous)
+        private void EnterContext(object context, SoftPanelActivationInfo activation, bool previous)
         {
             m_current = context;
             m_currentActivation = activation;
