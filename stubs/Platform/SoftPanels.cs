@@ -440,8 +440,13 @@ namespace Agilent.SA.AppCommon
         /// <summary>Empties the column and forgets the way back.</summary>
         internal void Reset()
         {
-            LeaveCurrent();
             m_history.Clear();
+            ClearCurrent();
+        }
+
+        private void ClearCurrent()
+        {
+            LeaveCurrent();
             m_current = null;
             Controls.Clear();
         }
@@ -468,9 +473,7 @@ namespace Agilent.SA.AppCommon
                 Activate(info, fanout);
                 return;
             }
-            LeaveCurrent();
-            m_current = null;
-            Controls.Clear();
+            ClearCurrent();
             if (m_history.Count == 0) return;
             object previous = m_history.Pop();
             if (previous is SoftPanelActivationInfo activation) SetContext(activation);
@@ -579,7 +582,6 @@ namespace Agilent.SA.AppCommon
                 more.Text = "More\n" + m_info.CurrentPage + " of " + m_info.PageCount;
                 more.Click += (sender, e) => m_container.NextPage(m_info);
             }
-            RefreshLabels();
         }
 
         internal void RefreshLabels()
