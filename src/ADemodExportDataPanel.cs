@@ -444,37 +444,35 @@ namespace Agilent.SA.ADemod
                     case (MarkerTrace_Stereo.Stereo_SA):
                         sTemp = "Stereo Spectrum";
                         break;
-                    // All the Left_* and Right_* entries show the same label,
-                    // although each one exports a different container index.
                     case (MarkerTrace_Stereo.Left_Demod):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Left Demod";
                         break;
                     case (MarkerTrace_Stereo.Left_Demod_Avg):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Left Demod Avg";
                         break;
                     case (MarkerTrace_Stereo.Left_Demod_Max):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Left Demod Max";
                         break;
                     case (MarkerTrace_Stereo.Left_Demod_Min):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Left Demod Min";
                         break;
                     case (MarkerTrace_Stereo.Left_SA):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Left Spectrum";
                         break;
                     case (MarkerTrace_Stereo.Right_Demod):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Right Demod";
                         break;
                     case (MarkerTrace_Stereo.Right_Demod_Avg):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Right Demod Avg";
                         break;
                     case (MarkerTrace_Stereo.Right_Demod_Max):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Right Demod Max";
                         break;
                     case (MarkerTrace_Stereo.Right_Demod_Min):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Right Demod Min";
                         break;
                     case (MarkerTrace_Stereo.Right_SA):
-                        sTemp = "Stereo Demod";
+                        sTemp = "Right Spectrum";
                         break;
                     default:
                         sTemp = "RF Spectrum";
