@@ -36,15 +36,6 @@ namespace Agilent.SA.ADemod
             if ((args != null) && (args.Length > 0) && (args[0] != null))
                 m_app = args[0] as IApplication;
 
-            if ((args != null) && (args.Length > 1) && (args[1] != null))
-            {
-                // args[1], if it is an EventHandler, is raised at once with this panel as sender,
-                // before any key has been created or bound.
-                EventHandler activationId = args[1] as EventHandler;
-                if(activationId != null)
-                    activationId(this, EventArgs.Empty);
-            }
-
             // The ExportTraceType parameter is read before the keys are built, so it is ready to
             // bind to the one-of-N group below.
             m_traceType = (Keysight.SA.Data.IEnumParameter)m_data.SafeGet("ExportTraceType");
@@ -81,6 +72,15 @@ namespace Agilent.SA.ADemod
             this.HelpContext = 27232;
             // Each activation re-evaluates whether the RF Envelope and Demod Raw keys are shown.
             ActiveContext += new EventHandler(OnActivated);
+
+            if ((args != null) && (args.Length > 1) && (args[1] != null))
+            {
+                // args[1], if it is an EventHandler, is raised with this panel as sender once
+                // every key has been created and bound.
+                EventHandler activationId = args[1] as EventHandler;
+                if(activationId != null)
+                    activationId(this, EventArgs.Empty);
+            }
         }
 
         /// <summary> 
@@ -188,9 +188,9 @@ namespace Agilent.SA.ADemod
         /// </summary>
         public virtual void BindHelpContext(int[] ids)
         {
-            // A null array, or one with 16 or fewer entries, leaves every key's help ID unchanged.
-            // Otherwise only the first eight entries are used.
-            if( (ids != null) && (ids.Length > 16) )
+            // A null array, or one with fewer than eight entries, leaves every key's help ID
+            // unchanged. Otherwise only the first eight entries are used.
+            if( (ids != null) && (ids.Length >= 8) )
             {
                 // This order fixes the mapping to ids. Entries 0 to 5 are the page 1 keys, 6 is RF
                 // Envelope and 7 is Demod Raw.
