@@ -265,7 +265,7 @@ namespace Agilent.SA.ADemod
         {
             IMessageService msgSvc = InstrumentServiceProvider.GetService<IMessageService>();
 
-            msgSvc.PostErrorMsg((ScpiStatusNumber.SystemGeneralTime686 + (int)ScpiStatusNumber.ErrorBase), (Application.ResourceCatalog.files.Common.CommonResources.FftWindowNotAvailableInZeroSpan));
+            msgSvc.PostErrorMsg((ScpiStatusNumber.SystemGeneralTime686 + (int)ScpiStatusNumber.ErrorBase), ADemodResources.DataImportNotAvailable);
         }
     }
 }

@@ -8,5 +8,7 @@ namespace Agilent.SA.MeasPresentation.Common.SoftPanelInfos.Resources
         public static string RecallData { get { return "Data"; } }
 
         public static string ImportInBracket { get { return "(Import)"; } }
+
+        public static string DataImportNotAvailable { get { return "Data import is available only in FM with option AFP"; } }
     }
 }

@@ -107,7 +107,6 @@ namespace Agilent.SA.Application.ResourceCatalog.files.Common
         public static string StateIsDefaultedToCurrentlyOffButItCanNotBeSetWhileInMode { get { return "Settings conflict; the state is off and can not be set in this measurement"; } }
         public static string BooleanParameterIsNotApplicableToCurrentSetup { get { return "Settings conflict; not applicable to the current setup"; } }
         public static string BooleanParameterIsNotApplicableWhenElectricalAttenuatorIsOff { get { return "Settings conflict; not applicable when the electrical attenuator is off"; } }
-        public static string FftWindowNotAvailableInZeroSpan { get { return "FFT window is not available in zero span"; } }
     }
 }
 
