@@ -89,21 +89,21 @@ namespace Agilent.SA.ADemod
             GetPlatformInformation();
             string version2 = "ADEMOD." + version;
             // Loaded once and shared by all four measurements.
-            System.Reflection.Assembly system = System.Reflection.Assembly.Load("MeasScience");
+            System.Reflection.Assembly measScience = System.Reflection.Assembly.Load("MeasScience");
             //Create the measurms
             m_amMeasurement = new ADemodMeasurement(DemodType.AM, "AM", this, new MeasConfig());
-            m_amMeasurement.ConstructRelationWithMac(version2, system);
+            m_amMeasurement.ConstructRelationWithMac(version2, measScience);
             this.AddMeasurement(m_amMeasurement);
             m_fmMeasurement = new ADemodMeasurement(DemodType.FM, "FM", this, new MeasConfig());
-            m_fmMeasurement.ConstructRelationWithMac(version2, system);
+            m_fmMeasurement.ConstructRelationWithMac(version2, measScience);
             this.AddMeasurement(m_fmMeasurement);
             m_pmMeasurement = new ADemodMeasurement(DemodType.PM, "PM", this, new MeasConfig());
-            m_pmMeasurement.ConstructRelationWithMac(version2, system);
+            m_pmMeasurement.ConstructRelationWithMac(version2, measScience);
             this.AddMeasurement(m_pmMeasurement);
             // The name keeps its mixed case as given here, and it is the name GetMeasurement uses
             // later to find this measurement.
             m_fmStereoMeasurement = new ADemodMeasurement(DemodType.FMStereo, "FMSTereo", this, new MeasConfig());
-            m_fmStereoMeasurement.ConstructRelationWithMac(version2, system);
+            m_fmStereoMeasurement.ConstructRelationWithMac(version2, measScience);
             this.AddMeasurement(m_fmStereoMeasurement);
             // set default measurement
             SetDefaultOrSelectedMeasurement(m_amMeasurement, measName);

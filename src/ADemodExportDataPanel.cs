@@ -175,9 +175,9 @@ namespace Agilent.SA.ADemod
             //// control extends our history back when the recall panel is activated and
             //// pops back to the soft panel at the bottom of the stack when the previous
             //// panel is activated.
-            SoftPanelContainer sff = ParentControl as SoftPanelContainer;
-            if (sff != null)
-            { sff.Previous(); }
+            SoftPanelContainer container = ParentControl as SoftPanelContainer;
+            if (container != null)
+            { container.Previous(); }
         }
 
         /// <summary>

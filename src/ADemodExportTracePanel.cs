@@ -336,17 +336,17 @@ namespace Agilent.SA.ADemod
         {
             for (int i = 0; i < m_oneOfNList.Count; i++)
             {
-                OneOfNSelectionButton SoftKeyBase = m_oneOfNList[i] as OneOfNSelectionButton;
+                OneOfNSelectionButton button = m_oneOfNList[i] as OneOfNSelectionButton;
 
                 // Every key is reset first so at most one key is highlighted; an id matching no
                 // key leaves none highlighted.
-                SoftKeyBase.KeyState = SoftKeyStates.Inactive;
-                int id = (int) SoftKeyBase.ButtonData;
+                button.KeyState = SoftKeyStates.Inactive;
+                int id = (int) button.ButtonData;
 
                 // Set the key state of the selected soft key.
                 if (id == SelectedButtonId)
                 {
-                    SoftKeyBase.KeyState = SoftKeyStates.Highlighted;
+                    button.KeyState = SoftKeyStates.Highlighted;
                 }
             }
         }

@@ -77,9 +77,9 @@ namespace Agilent.SA.ADemod
             {
                 // args[1], if it is an EventHandler, is raised with this panel as sender once
                 // every key has been created and bound.
-                EventHandler activationId = args[1] as EventHandler;
-                if(activationId != null)
-                    activationId(this, EventArgs.Empty);
+                EventHandler onCreated = args[1] as EventHandler;
+                if(onCreated != null)
+                    onCreated(this, EventArgs.Empty);
             }
         }
 

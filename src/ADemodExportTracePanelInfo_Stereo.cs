@@ -477,7 +477,7 @@ namespace Agilent.SA.ADemod
                 case 1:
                     // The first page's readbacks are refreshed before its help is set, so the
                     // branch keys show the trace selected on any page.
-                    UpdateSymbolBoundaryLabel();
+                    UpdateFanoutReadbacks();
                     ((SoftPanel)base.SoftPanel).HelpContext = PageHelpIDs[0];
                     break;
                 case 2:
@@ -505,7 +505,7 @@ namespace Agilent.SA.ADemod
         /// into the readback of any fan-out key that is at ReturnToPrevious. If there are several
         /// matches the last one wins. If nothing matches, no readback is changed.
         /// </summary>
-        private void UpdateSymbolBoundaryLabel()
+        private void UpdateFanoutReadbacks()
         {
             IOneOfNSelectionSoftKeyInfo info = null;
 

@@ -47,14 +47,14 @@ namespace Agilent.SA.ADemod
         {
             if (tree != null && LicenseUtil.IsDiskAccessAllowed)
             {
-                ScpiCommand storeTrace = CreateMmemLoadLimitCommand();
-                ScpiNode traceNode = new ScpiNode("LIMit", storeTrace);
+                ScpiCommand loadLimit = CreateMmemLoadLimitCommand();
+                ScpiNode limitNode = new ScpiNode("LIMit", loadLimit);
                 // If MMEMory:LOAD is absent the command is not registered at all; unlike the trace
                 // command, no node is created.
-                ScpiNode traceNode2 = tree.FindNode("MMEMory:LOAD");
-                if (traceNode2 != null)
+                ScpiNode loadNode = tree.FindNode("MMEMory:LOAD");
+                if (loadNode != null)
                 {
-                    traceNode2.AddChild(traceNode);
+                    loadNode.AddChild(limitNode);
                 }
             }
         }

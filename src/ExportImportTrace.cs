@@ -50,18 +50,18 @@ namespace Agilent.SA.ADemod
             if (tree != null && LicenseUtil.IsDiskAccessAllowed)
             {
                 ScpiCommand storeTrace = CreateMmemStoreTraceCommand();
-                ScpiNode traceNode = new ScpiNode("DATA", storeTrace);
-                ScpiNode traceNode2 = tree.FindNode("MMEMory:STORe:TRACe");
-                if (traceNode2 != null)
+                ScpiNode dataNode = new ScpiNode("DATA", storeTrace);
+                ScpiNode traceNode = tree.FindNode("MMEMory:STORe:TRACe");
+                if (traceNode != null)
                 {
-                    traceNode2.AddChild(traceNode);
+                    traceNode.AddChild(dataNode);
                 }
                 else
                 {
-                    ScpiNode memStr = tree.FindNode("MMEMory:STORe");
-                    ScpiNode TraceNode = new ScpiNode("TRACe");
-                    TraceNode.AddChild(traceNode);
-                    memStr.AddChild(TraceNode);
+                    ScpiNode storeNode = tree.FindNode("MMEMory:STORe");
+                    ScpiNode newTraceNode = new ScpiNode("TRACe");
+                    newTraceNode.AddChild(dataNode);
+                    storeNode.AddChild(newTraceNode);
                 }
             }
         }
