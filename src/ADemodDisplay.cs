@@ -71,7 +71,7 @@ namespace Agilent.SA.ADemod
 
             // Save As gets a live panel instance, while Recall gets only activation info, so the
             // import panel is built when it is activated.
-            u.Register(SaveRecallPanelType.SaveAs, _application.Name, (System.Windows.Forms.UserControl)m_ADemodExportDataPanel);
+            u.Register(SaveRecallPanelType.SaveAs, _application.Name, m_ADemodExportDataPanel);
             u.Register(SaveRecallPanelType.Recall, _application.Name, new SoftPanelActivationInfo(typeof(ADemodImportPanelInfo)));
         }
         private void InitializeRecallSoftPanel()

@@ -49,7 +49,7 @@ namespace Agilent.SA.ADemod
                 m_DemodBtn, m_DemodAvgBtn, m_DemodMaxBtn, m_DemodMinBtn, m_AfSpectrumBtn, m_RfEnvelopeBtn, m_DemodRawBtn});
 
             // Binding keeps the highlighted key in step with ExportTraceType in both directions.
-            oneOfNBtnList.BindParameter = (Keysight.SA.Data.IParameter)m_traceType;
+            oneOfNBtnList.BindParameter = m_traceType;
             this.OneOfNInfoListCollection.Add(oneOfNBtnList);
 
             this.Add(m_RfSpectrumBtn);
@@ -105,45 +105,45 @@ namespace Agilent.SA.ADemod
             // Every key uses the same style and returns to the previous panel once chosen, so
             // choosing a trace both sets the parameter and closes this menu.
             m_RfSpectrumBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_RfSpectrumBtn).LabelText1 = "RF Spectrum";
-            ((IOneOfNSelectionInfo)m_RfSpectrumBtn).ButtonData = MarkerTrace.RfSpectrum;
-            ((IBranchInfo)m_RfSpectrumBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_RfSpectrumBtn).Position = 0;
+            m_RfSpectrumBtn.LabelText1 = "RF Spectrum";
+            m_RfSpectrumBtn.ButtonData = MarkerTrace.RfSpectrum;
+            m_RfSpectrumBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_RfSpectrumBtn.Position = 0;
 
             m_DemodBtn = SoftKeyInfoFactory.CreateInstance(m_DemodBtn);
             m_DemodBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_DemodBtn).LabelText1 = "Demod";
-            ((IOneOfNSelectionInfo)m_DemodBtn).ButtonData = MarkerTrace.Demod;
-            ((IBranchInfo)m_DemodBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_DemodBtn).Position = 1;
+            m_DemodBtn.LabelText1 = "Demod";
+            m_DemodBtn.ButtonData = MarkerTrace.Demod;
+            m_DemodBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_DemodBtn.Position = 1;
 
             m_DemodAvgBtn = SoftKeyInfoFactory.CreateInstance(m_DemodAvgBtn);
             m_DemodAvgBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_DemodAvgBtn).LabelText1 = "Demod Avg";
-            ((IOneOfNSelectionInfo)m_DemodAvgBtn).ButtonData = MarkerTrace.DemodAvg;
-            ((IBranchInfo)m_DemodAvgBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_DemodAvgBtn).Position = 2;
+            m_DemodAvgBtn.LabelText1 = "Demod Avg";
+            m_DemodAvgBtn.ButtonData = MarkerTrace.DemodAvg;
+            m_DemodAvgBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_DemodAvgBtn.Position = 2;
             
             m_DemodMaxBtn = SoftKeyInfoFactory.CreateInstance(m_DemodMaxBtn);
             m_DemodMaxBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_DemodMaxBtn).LabelText1 = "Demod Max";
-            ((IOneOfNSelectionInfo)m_DemodMaxBtn).ButtonData = MarkerTrace.DemodMax;
-            ((IBranchInfo)m_DemodMaxBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_DemodMaxBtn).Position = 3;
+            m_DemodMaxBtn.LabelText1 = "Demod Max";
+            m_DemodMaxBtn.ButtonData = MarkerTrace.DemodMax;
+            m_DemodMaxBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_DemodMaxBtn.Position = 3;
          
             m_DemodMinBtn = SoftKeyInfoFactory.CreateInstance(m_DemodMinBtn);
             m_DemodMinBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_DemodMinBtn).LabelText1 = "Demod Min";
-            ((IOneOfNSelectionInfo)m_DemodMinBtn).ButtonData = MarkerTrace.DemodMin;
-            ((IBranchInfo)m_DemodMinBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_DemodMinBtn).Position = 4;
+            m_DemodMinBtn.LabelText1 = "Demod Min";
+            m_DemodMinBtn.ButtonData = MarkerTrace.DemodMin;
+            m_DemodMinBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_DemodMinBtn.Position = 4;
 
             m_AfSpectrumBtn = SoftKeyInfoFactory.CreateInstance(m_AfSpectrumBtn);
             m_AfSpectrumBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_AfSpectrumBtn).LabelText1 = "AF Spectrum";
-            ((IOneOfNSelectionInfo)m_AfSpectrumBtn).ButtonData = MarkerTrace.AFSpectrum;
-            ((IBranchInfo)m_AfSpectrumBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_AfSpectrumBtn).Position = 5;
+            m_AfSpectrumBtn.LabelText1 = "AF Spectrum";
+            m_AfSpectrumBtn.ButtonData = MarkerTrace.AFSpectrum;
+            m_AfSpectrumBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_AfSpectrumBtn.Position = 5;
         }
 
         private void InitializePanel2()
@@ -152,17 +152,17 @@ namespace Agilent.SA.ADemod
             m_RfEnvelopeBtn = SoftKeyInfoFactory.CreateInstance(m_RfEnvelopeBtn);
             // Position 0 here is the first slot of page 2, not a clash with the RF Spectrum key.
             m_RfEnvelopeBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_RfEnvelopeBtn).LabelText1 = "RF Envelope";
-            ((IOneOfNSelectionInfo)m_RfEnvelopeBtn).ButtonData = MarkerTrace.RfEnvelope;
-            ((IBranchInfo)m_RfEnvelopeBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_RfEnvelopeBtn).Position = 0;
+            m_RfEnvelopeBtn.LabelText1 = "RF Envelope";
+            m_RfEnvelopeBtn.ButtonData = MarkerTrace.RfEnvelope;
+            m_RfEnvelopeBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_RfEnvelopeBtn.Position = 0;
 
             m_DemodRawBtn = SoftKeyInfoFactory.CreateInstance(m_DemodRawBtn);
             m_DemodRawBtn.ButtonStyle = ImmediateActionStyle.UnmodeWithGear;
-            ((IImmediateActionSoftKeyInfo)m_DemodRawBtn).LabelText1 = "Demod Raw";
-            ((IOneOfNSelectionInfo)m_DemodRawBtn).ButtonData = MarkerTrace.DemodRaw;
-            ((IBranchInfo)m_DemodRawBtn).BranchContext = SoftPanelInfo.ReturnToPrevious;
-            ((ISoftKeyInfo)m_DemodRawBtn).Position = 1;
+            m_DemodRawBtn.LabelText1 = "Demod Raw";
+            m_DemodRawBtn.ButtonData = MarkerTrace.DemodRaw;
+            m_DemodRawBtn.BranchContext = SoftPanelInfo.ReturnToPrevious;
+            m_DemodRawBtn.Position = 1;
         }
 
         /// <summary>
@@ -173,13 +173,13 @@ namespace Agilent.SA.ADemod
         {            
             if(m_app.CurrentMeasurement.Name == "FM" && LicenseUtils.IsOptionAFPLicensed)
             {                
-                ((ISoftKeyInfo)m_RfEnvelopeBtn).Visible = true;
-                ((ISoftKeyInfo)m_DemodRawBtn).Visible = true;
+                m_RfEnvelopeBtn.Visible = true;
+                m_DemodRawBtn.Visible = true;
             }            
             else
             {   
-                ((ISoftKeyInfo)m_RfEnvelopeBtn).Visible = false;
-                ((ISoftKeyInfo)m_DemodRawBtn).Visible = false;
+                m_RfEnvelopeBtn.Visible = false;
+                m_DemodRawBtn.Visible = false;
             }                                
         }
 

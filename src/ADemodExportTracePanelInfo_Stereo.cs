@@ -133,7 +133,7 @@ namespace Agilent.SA.ADemod
         private void InitializeMPXPanel()
         {
             // create soft-keys
-            m_RfSpectrum = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_RfSpectrum);
+            m_RfSpectrum = SoftKeyInfoFactory.CreateInstance(m_RfSpectrum);
             m_RfSpectrum.ButtonStyle = ImmediateActionStyle.Toggle;
             m_RfSpectrum.LabelText1 = "MPX";
             m_RfSpectrum.LabelText2 = "RF Spectrum";
@@ -143,7 +143,7 @@ namespace Agilent.SA.ADemod
             // use 0 to 4 because they have no RF Spectrum key.
             m_RfSpectrum.Position = 0;
 
-            m_MPXDemod = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MPXDemod);
+            m_MPXDemod = SoftKeyInfoFactory.CreateInstance(m_MPXDemod);
             m_MPXDemod.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MPXDemod.LabelText1 = "MPX";
             m_MPXDemod.LabelText2 = "Demod";
@@ -151,7 +151,7 @@ namespace Agilent.SA.ADemod
             m_MPXDemod.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MPXDemod.Position = 1;
 
-            m_MPXDemodAvg = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MPXDemodAvg);
+            m_MPXDemodAvg = SoftKeyInfoFactory.CreateInstance(m_MPXDemodAvg);
             m_MPXDemodAvg.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MPXDemodAvg.LabelText1 = "MPX";
             m_MPXDemodAvg.LabelText2 = "Demod Avg";
@@ -159,7 +159,7 @@ namespace Agilent.SA.ADemod
             m_MPXDemodAvg.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MPXDemodAvg.Position = 2;
 
-            m_MPXDemodMax = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MPXDemodMax);
+            m_MPXDemodMax = SoftKeyInfoFactory.CreateInstance(m_MPXDemodMax);
             m_MPXDemodMax.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MPXDemodMax.LabelText1 = "MPX";
             m_MPXDemodMax.LabelText2 = "Demod Max";
@@ -167,7 +167,7 @@ namespace Agilent.SA.ADemod
             m_MPXDemodMax.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MPXDemodMax.Position = 3;
 
-            m_MPXDemodMin = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MPXDemodMin);
+            m_MPXDemodMin = SoftKeyInfoFactory.CreateInstance(m_MPXDemodMin);
             m_MPXDemodMin.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MPXDemodMin.LabelText1 = "MPX";
             m_MPXDemodMin.LabelText2 = "Demod Min";
@@ -175,7 +175,7 @@ namespace Agilent.SA.ADemod
             m_MPXDemodMin.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MPXDemodMin.Position = 4;
 
-            m_MPXSpectrum = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MPXSpectrum);
+            m_MPXSpectrum = SoftKeyInfoFactory.CreateInstance(m_MPXSpectrum);
             m_MPXSpectrum.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MPXSpectrum.LabelText1 = "MPX";
             m_MPXSpectrum.LabelText2 = "AF Spectrum";
@@ -214,7 +214,7 @@ namespace Agilent.SA.ADemod
         private void InitializeMonoPanel()
         {
             // create soft-keys
-            m_MonoDemod = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MonoDemod);
+            m_MonoDemod = SoftKeyInfoFactory.CreateInstance(m_MonoDemod);
             m_MonoDemod.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MonoDemod.LabelText1 = "Mono (L+R)";
             m_MonoDemod.LabelText2 = "Demod";
@@ -222,7 +222,7 @@ namespace Agilent.SA.ADemod
             m_MonoDemod.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MonoDemod.Position = 0;
 
-            m_MonoDemodAvg = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MonoDemodAvg);
+            m_MonoDemodAvg = SoftKeyInfoFactory.CreateInstance(m_MonoDemodAvg);
             m_MonoDemodAvg.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MonoDemodAvg.LabelText1 = "Mono (L+R)";
             m_MonoDemodAvg.LabelText2 = "Demod Avg";
@@ -230,7 +230,7 @@ namespace Agilent.SA.ADemod
             m_MonoDemodAvg.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MonoDemodAvg.Position = 1;
 
-            m_MonoDemodMax = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MonoDemodMax);
+            m_MonoDemodMax = SoftKeyInfoFactory.CreateInstance(m_MonoDemodMax);
             m_MonoDemodMax.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MonoDemodMax.LabelText1 = "Mono (L+R)";
             m_MonoDemodMax.LabelText2 = "Demod Max";
@@ -238,7 +238,7 @@ namespace Agilent.SA.ADemod
             m_MonoDemodMax.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MonoDemodMax.Position = 2;
 
-            m_MonoDemodMin = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MonoDemodMin);
+            m_MonoDemodMin = SoftKeyInfoFactory.CreateInstance(m_MonoDemodMin);
             m_MonoDemodMin.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MonoDemodMin.LabelText1 = "Mono (L+R)";
             m_MonoDemodMin.LabelText2 = "Demod Min";
@@ -246,7 +246,7 @@ namespace Agilent.SA.ADemod
             m_MonoDemodMin.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_MonoDemodMin.Position = 3;
 
-            m_MonoSpectrum = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_MonoSpectrum);
+            m_MonoSpectrum = SoftKeyInfoFactory.CreateInstance(m_MonoSpectrum);
             m_MonoSpectrum.ButtonStyle = ImmediateActionStyle.Toggle;
             m_MonoSpectrum.LabelText1 = "Mono (L+R)";
             m_MonoSpectrum.LabelText2 = "AF Spectrum";
@@ -278,7 +278,7 @@ namespace Agilent.SA.ADemod
         private void InitializeStereoPanel()
         {
             // create soft-keys
-            m_StereoDemod = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_StereoDemod);
+            m_StereoDemod = SoftKeyInfoFactory.CreateInstance(m_StereoDemod);
             m_StereoDemod.ButtonStyle = ImmediateActionStyle.Toggle;
             m_StereoDemod.LabelText1 = "Stereo (L-R)";
             m_StereoDemod.LabelText2 = "Demod";
@@ -286,7 +286,7 @@ namespace Agilent.SA.ADemod
             m_StereoDemod.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_StereoDemod.Position = 0;
 
-            m_StereoDemodAvg = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_StereoDemodAvg);
+            m_StereoDemodAvg = SoftKeyInfoFactory.CreateInstance(m_StereoDemodAvg);
             m_StereoDemodAvg.ButtonStyle = ImmediateActionStyle.Toggle;
             m_StereoDemodAvg.LabelText1 = "Stereo (L-R)";
             m_StereoDemodAvg.LabelText2 = "Demod Avg";
@@ -294,7 +294,7 @@ namespace Agilent.SA.ADemod
             m_StereoDemodAvg.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_StereoDemodAvg.Position = 1;
 
-            m_StereoDemodMax = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_StereoDemodMax);
+            m_StereoDemodMax = SoftKeyInfoFactory.CreateInstance(m_StereoDemodMax);
             m_StereoDemodMax.ButtonStyle = ImmediateActionStyle.Toggle;
             m_StereoDemodMax.LabelText1 = "Stereo (L-R)";
             m_StereoDemodMax.LabelText2 = "Demod Max";
@@ -302,7 +302,7 @@ namespace Agilent.SA.ADemod
             m_StereoDemodMax.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_StereoDemodMax.Position = 2;
 
-            m_StereoDemodMin = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_StereoDemodMin);
+            m_StereoDemodMin = SoftKeyInfoFactory.CreateInstance(m_StereoDemodMin);
             m_StereoDemodMin.ButtonStyle = ImmediateActionStyle.Toggle;
             m_StereoDemodMin.LabelText1 = "Stereo (L-R)";
             m_StereoDemodMin.LabelText2 = "Demod Min";
@@ -310,7 +310,7 @@ namespace Agilent.SA.ADemod
             m_StereoDemodMin.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_StereoDemodMin.Position = 3;
 
-            m_StereoSpectrum = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_StereoSpectrum);
+            m_StereoSpectrum = SoftKeyInfoFactory.CreateInstance(m_StereoSpectrum);
             m_StereoSpectrum.ButtonStyle = ImmediateActionStyle.Toggle;
             m_StereoSpectrum.LabelText1 = "Stereo (L-R)";
             m_StereoSpectrum.LabelText2 = "AF Spectrum";
@@ -342,7 +342,7 @@ namespace Agilent.SA.ADemod
         private void InitializeLeftPanel()
         {
             // create soft-keys
-            m_LeftDemod = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_LeftDemod);
+            m_LeftDemod = SoftKeyInfoFactory.CreateInstance(m_LeftDemod);
             m_LeftDemod.ButtonStyle = ImmediateActionStyle.Toggle;
             m_LeftDemod.LabelText1 = "Left";
             m_LeftDemod.LabelText2 = "Demod";
@@ -350,7 +350,7 @@ namespace Agilent.SA.ADemod
             m_LeftDemod.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_LeftDemod.Position = 0;
 
-            m_LeftDemodAvg = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_LeftDemodAvg);
+            m_LeftDemodAvg = SoftKeyInfoFactory.CreateInstance(m_LeftDemodAvg);
             m_LeftDemodAvg.ButtonStyle = ImmediateActionStyle.Toggle;
             m_LeftDemodAvg.LabelText1 = "Left";
             m_LeftDemodAvg.LabelText2 = "Demod Avg";
@@ -358,7 +358,7 @@ namespace Agilent.SA.ADemod
             m_LeftDemodAvg.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_LeftDemodAvg.Position = 1;
 
-            m_LeftDemodMax = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_LeftDemodMax);
+            m_LeftDemodMax = SoftKeyInfoFactory.CreateInstance(m_LeftDemodMax);
             m_LeftDemodMax.ButtonStyle = ImmediateActionStyle.Toggle;
             m_LeftDemodMax.LabelText1 = "Left";
             m_LeftDemodMax.LabelText2 = "Demod Max";
@@ -366,7 +366,7 @@ namespace Agilent.SA.ADemod
             m_LeftDemodMax.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_LeftDemodMax.Position = 2;
 
-            m_LeftDemodMin = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_LeftDemodMin);
+            m_LeftDemodMin = SoftKeyInfoFactory.CreateInstance(m_LeftDemodMin);
             m_LeftDemodMin.ButtonStyle = ImmediateActionStyle.Toggle;
             m_LeftDemodMin.LabelText1 = "Left";
             m_LeftDemodMin.LabelText2 = "Demod Min";
@@ -374,7 +374,7 @@ namespace Agilent.SA.ADemod
             m_LeftDemodMin.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_LeftDemodMin.Position = 3;
 
-            m_LeftSpectrum = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_LeftSpectrum);
+            m_LeftSpectrum = SoftKeyInfoFactory.CreateInstance(m_LeftSpectrum);
             m_LeftSpectrum.ButtonStyle = ImmediateActionStyle.Toggle;
             m_LeftSpectrum.LabelText1 = "Left";
             m_LeftSpectrum.LabelText2 = "AF Spectrum";
@@ -406,7 +406,7 @@ namespace Agilent.SA.ADemod
         private void InitializeRightPanel()
         {
             // create soft-keys
-            m_RightDemod = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_RightDemod);
+            m_RightDemod = SoftKeyInfoFactory.CreateInstance(m_RightDemod);
             m_RightDemod.ButtonStyle = ImmediateActionStyle.Toggle;
             m_RightDemod.LabelText1 = "Right";
             m_RightDemod.LabelText2 = "Demod";
@@ -414,7 +414,7 @@ namespace Agilent.SA.ADemod
             m_RightDemod.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_RightDemod.Position = 0;
 
-            m_RightDemodAvg = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_RightDemodAvg);
+            m_RightDemodAvg = SoftKeyInfoFactory.CreateInstance(m_RightDemodAvg);
             m_RightDemodAvg.ButtonStyle = ImmediateActionStyle.Toggle;
             m_RightDemodAvg.LabelText1 = "Right";
             m_RightDemodAvg.LabelText2 = "Demod Avg";
@@ -422,7 +422,7 @@ namespace Agilent.SA.ADemod
             m_RightDemodAvg.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_RightDemodAvg.Position = 1;
 
-            m_RightDemodMax = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_RightDemodMax);
+            m_RightDemodMax = SoftKeyInfoFactory.CreateInstance(m_RightDemodMax);
             m_RightDemodMax.ButtonStyle = ImmediateActionStyle.Toggle;
             m_RightDemodMax.LabelText1 = "Right";
             m_RightDemodMax.LabelText2 = "Demod Max";
@@ -430,7 +430,7 @@ namespace Agilent.SA.ADemod
             m_RightDemodMax.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_RightDemodMax.Position = 2;
 
-            m_RightDemodMin = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_RightDemodMin);
+            m_RightDemodMin = SoftKeyInfoFactory.CreateInstance(m_RightDemodMin);
             m_RightDemodMin.ButtonStyle = ImmediateActionStyle.Toggle;
             m_RightDemodMin.LabelText1 = "Right";
             m_RightDemodMin.LabelText2 = "Demod Min";
@@ -438,7 +438,7 @@ namespace Agilent.SA.ADemod
             m_RightDemodMin.BranchContext = SoftPanelInfo.ReturnToPrevious;
             m_RightDemodMin.Position = 3;
 
-            m_RightSpectrum = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_RightSpectrum);
+            m_RightSpectrum = SoftKeyInfoFactory.CreateInstance(m_RightSpectrum);
             m_RightSpectrum.ButtonStyle = ImmediateActionStyle.Toggle;
             m_RightSpectrum.LabelText1 = "Right";
             m_RightSpectrum.LabelText2 = "AF Spectrum";
@@ -478,7 +478,7 @@ namespace Agilent.SA.ADemod
                     // The first page's readbacks are refreshed before its help is set, so the
                     // branch keys show the trace selected on any page.
                     UpdateFanoutReadbacks();
-                    ((SoftPanel)base.SoftPanel).HelpContext = PageHelpIDs[0];
+                    base.SoftPanel.HelpContext = PageHelpIDs[0];
                     break;
                 case 2:
                     // Pages 2 to 6 set this panel's HelpContext, while page 1 sets it on the
@@ -534,8 +534,8 @@ namespace Agilent.SA.ADemod
                         skey.KeyState = ((SoftKeyBase)skey.SoftKey).KeyState;
                         if (skey.KeyState == SoftKeyStates.AtReturnToPrevious && info != null)
                         {
-                            (skey as IOneOfNBranchSoftKeyInfo).Readback1 = info.LabelText2;
-                            (skey as IOneOfNBranchSoftKeyInfo).Readback2 = info.LabelText3;
+                            skey.Readback1 = info.LabelText2;
+                            skey.Readback2 = info.LabelText3;
                         }
                     }
                 }
