@@ -85,25 +85,24 @@ namespace Agilent.SA.ADemod
             }
 
             AssemblySettings settings = new AssemblySettings();
-            string version = settings["ApplicationVersion"];
+            string version = "ADEMOD." + settings["ApplicationVersion"];
             GetPlatformInformation();
-            string version2 = "ADEMOD." + version;
             // Loaded once and shared by all four measurements.
             System.Reflection.Assembly measScience = System.Reflection.Assembly.Load("MeasScience");
             //Create the measurms
             m_amMeasurement = new ADemodMeasurement(DemodType.AM, "AM", this, new MeasConfig());
-            m_amMeasurement.ConstructRelationWithMac(version2, measScience);
+            m_amMeasurement.ConstructRelationWithMac(version, measScience);
             this.AddMeasurement(m_amMeasurement);
             m_fmMeasurement = new ADemodMeasurement(DemodType.FM, "FM", this, new MeasConfig());
-            m_fmMeasurement.ConstructRelationWithMac(version2, measScience);
+            m_fmMeasurement.ConstructRelationWithMac(version, measScience);
             this.AddMeasurement(m_fmMeasurement);
             m_pmMeasurement = new ADemodMeasurement(DemodType.PM, "PM", this, new MeasConfig());
-            m_pmMeasurement.ConstructRelationWithMac(version2, measScience);
+            m_pmMeasurement.ConstructRelationWithMac(version, measScience);
             this.AddMeasurement(m_pmMeasurement);
             // The name keeps its mixed case as given here, and it is the name GetMeasurement uses
             // later to find this measurement.
             m_fmStereoMeasurement = new ADemodMeasurement(DemodType.FMStereo, "FMSTereo", this, new MeasConfig());
-            m_fmStereoMeasurement.ConstructRelationWithMac(version2, measScience);
+            m_fmStereoMeasurement.ConstructRelationWithMac(version, measScience);
             this.AddMeasurement(m_fmStereoMeasurement);
             // set default measurement
             SetDefaultOrSelectedMeasurement(m_amMeasurement, measName);
@@ -154,7 +153,7 @@ namespace Agilent.SA.ADemod
             Hashtable platformDBItems = systemDataService.DataDictionary.SafeGet<Hashtable>("PlatformDatabase");
             // Works on a clone so the edits below stay in this mode's data dictionary and leave
             // the system-wide platform table as it is.
-            m_platformDBItems = (Hashtable)platformDBItems.Clone();;
+            m_platformDBItems = (Hashtable)platformDBItems.Clone();
 
             ILogicalLicenseHandler licenseServer = LicenseHandlerHelper.GetLicenseHandler();
             ILogicalLicenseInfo info = licenseServer.GetLicenseInfo("ADEMOD");

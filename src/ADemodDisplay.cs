@@ -31,10 +31,9 @@ namespace Agilent.SA.ADemod
         {
             InitializeComponent();
 
-            IMeasurement CurrentMeasurement = _application.CurrentMeasurement;
             // Save/recall registration runs before the views are added and uses whatever
             // measurement is current at construction time.
-            AddSaveRecallStuff(CurrentMeasurement);
+            AddSaveRecallStuff(_application.CurrentMeasurement);
 
             // Only FMSTereo gets the stereo view container and a null check; the other three names
             // are passed to AddView whether or not GetMeasurement found them.
@@ -56,10 +55,6 @@ namespace Agilent.SA.ADemod
 
         private void AddSaveRecallStuff(IMeasurement imeas)
         {
-            // The cast result is not used further here, so a measurement of another type does not
-            // stop the panels from being registered.
-            ADemodMeasurement meas = imeas as ADemodMeasurement;
-
             SoftPanel sp = new ADemodExportTracePanel(DataDictionary);
             this.PanelBase.AppPanelProvider.Add(sp);
 

@@ -36,11 +36,9 @@ namespace Agilent.SA.ADemod
                 , null
                 , new IScpiSetting[] { limitSel, file });
 
-            ScpiCommand cmd = new ScpiCommand(
+            return new ScpiCommand(
                 new ScpiParameter[] { limitSelParam, fileParam }
                 , uiAction);
-
-            return cmd;
         }
 
         public void AddScpi(ScpiTree tree)

@@ -37,11 +37,9 @@ namespace Agilent.SA.ADemod
             , null
             , new IScpiSetting[] { traceSel , file });
 
-            ScpiCommand cmd = new ScpiCommand(
+            return new ScpiCommand(
                 new ScpiParameter[] { traceSelParam, fileParam }
                 , uiAction);
-
-            return cmd;
         }
 
         public void AddScpi(ScpiTree tree)
